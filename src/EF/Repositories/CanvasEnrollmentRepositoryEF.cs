@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Utilities;
 using PagedList;
-using appConfigs;
 
 namespace Providers.EF.Repositories
 {

@@ -5,6 +5,7 @@ using Providers.IRepositories;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Utilities;
 
 namespace Providers.EF.Repositories
 {

@@ -1,0 +1,10 @@
+namespace EntityModels
+{
+    /// <summary>
+    /// A grade record for a course.
+    /// </summary>
+    public class CanvasGrade : EntityBase
+    {
+        public long CanvasCoursesId { get; set; }
+    }
+}
