@@ -294,10 +294,9 @@ namespace Providers.EF.Repositories
             {
                 using (appContext db = new appContext(connectionConfiguration))
                 {
-                    // The filter sits inside OrderByDescending, so rows matching Status 1 and the
-                    // id sort first; when none match, some other row is still returned rather than
-                    // null.
-                    return db.CanvasActiveEnrollmentCourses.OrderByDescending(s => s.Status == 1
+                    // Only an active row with this course id is returned; when none matches, the
+                    // result is null.
+                    return db.CanvasActiveEnrollmentCourses.Where(s => s.Status == 1
                     && s.CanvasCoursesId.ToString() == CanvasSisId
                     )
                     .FirstOrDefault();
@@ -313,7 +312,7 @@ namespace Providers.EF.Repositories
             //add Logs to DB
             _ILogger.Log(Logger, connectionConfiguration);
 
-            // Null here means the query threw, not that nothing matched.
+            // This null means the query threw; a lookup that matches nothing returns null above.
             return null;
         }
 

@@ -281,10 +281,9 @@ namespace Providers.EF.Repositories
             {
                 using (var db = new appContext(connectionConfiguration))
                 {
-                    // This sorts so that active rows matching the session id come first, but it
-                    // does not filter. When nothing matches, it still returns whichever row sorts
-                    // first, or null if the table is empty.
-                    return db.CanvasEnrollments.OrderByDescending(s => s.Status == 1 && s.escWorksSessionId == CanvasSisId).FirstOrDefault();
+                    // Only an active row with this session id is returned; when none matches, the
+                    // result is null.
+                    return db.CanvasEnrollments.Where(s => s.Status == 1 && s.escWorksSessionId == CanvasSisId).FirstOrDefault();
                 }
             }
             catch (Exception ex)

@@ -257,7 +257,7 @@ namespace Providers.EF.Repositories
                 using (appContext db = new appContext(connectionConfiguration))
                 {
 
-                    return db.CanvasGrades.OrderByDescending(s => s.Status == (int)Constants.Status.Active && s.CanvasCoursesId.ToString() == CanvasSisId).FirstOrDefault();
+                    return db.CanvasGrades.Where(s => s.Status == (int)Constants.Status.Active && s.CanvasCoursesId.ToString() == CanvasSisId).FirstOrDefault();
 
                 }
             }
