@@ -1,0 +1,24 @@
+using System;
+using System.Linq;
+using EntityModels;
+using Providers.EF.Repositories;
+using Xunit;
+
+namespace Providers.Tests
+{
+    public class LoggerRepositoryTests
+    {
+        [Fact]
+        public void LogWritesRowsThatGetLoggersReadsBackWhileTheyAreActive()
+        {
+            var db = TestDatabase.Create();
+            var logger = new LoggerRepositoryEF();
+            foreach (var (group, status) in new[] { (1L, 1), (3L, 1), (2L, 1), (1L, 0) })
+            {
+                Assert.True(logger.Log(new Logger { TenantId = 4, LoggerGroupId = group, LoggerTypeId = 1, Action = "Check", Source = "Test", Message = "group " + group, Status = status, CreatedDate = DateTime.Now }, db));
+            }
+
+            Assert.Equal(new[] { (1L, "group 1"), (3L, "group 3"), (2L, "group 2") }, logger.GetLoggers(4, db).Select(l => (l.LoggerGroupId, l.Message)));
+        }
+    }
+}
