@@ -28,7 +28,8 @@ namespace Providers.Tests
             Assert.Equal(2, repository.GetCanvasEnrollments(1, db).Count);
 
             Assert.True(repository.Save(new CanvasEnrollment { Id = id, TenantId = 2, Status = 1, escWorksSessionId = "ignored" }, db));
-            Assert.Equal((2L, "S-501"), (repository.FindCanvasEnrollment(id, db).TenantId, repository.FindCanvasEnrollment(id, db).escWorksSessionId));
+            CanvasEnrollment saved = repository.FindCanvasEnrollment(id, db);
+            Assert.Equal((2L, "S-501"), (saved.TenantId, saved.escWorksSessionId));
 
             Assert.True(repository.UpdateCutoffDate(cutoff.AddDays(5), "S-502", db));
             Assert.Equal(new[] { cutoff, cutoff.AddDays(5) }, repository.GetCanvasEnrollments(1, db).Select(e => e.FinalGradeCutOffDate));

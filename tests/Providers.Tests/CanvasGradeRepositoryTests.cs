@@ -27,7 +27,8 @@ namespace Providers.Tests
             Assert.Equal(2, repository.GetCanvasGrades(1, db).Count);
 
             Assert.True(repository.Save(new CanvasGrade { Id = id, TenantId = 1, Status = 0, ModifiedBy = "editor" }, db));
-            Assert.Equal((0, "editor"), (repository.FindCanvasGrade(id, db).Status, repository.FindCanvasGrade(id, db).ModifiedBy));
+            CanvasGrade saved = repository.FindCanvasGrade(id, db);
+            Assert.Equal((0, "editor"), (saved.Status, saved.ModifiedBy));
 
             Assert.True(repository.Delete(new EntityBase { Id = id }, db));
             Assert.Null(repository.FindCanvasGrade(id, db));

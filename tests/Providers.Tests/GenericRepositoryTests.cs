@@ -16,7 +16,7 @@ namespace Providers.Tests
         {
             string file = typeof(DataContext).FullName;
             File.Delete(file);
-            TestDatabase.Run(file, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema.sql")));
+            TestDatabase.Run(file, TestDatabase.Schema);
             var user = new CanvasUser { TenantId = 1, telreLiaUserSid = "SID-Ann", Status = 1, CreatedDate = DateTime.Now };
 
             var repository = new RepositoryService<CanvasUser>(new DataContext());

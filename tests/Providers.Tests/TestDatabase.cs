@@ -13,7 +13,7 @@ namespace Providers.Tests
     /// </summary>
     internal static class TestDatabase
     {
-        private static readonly string Schema = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema.sql"));
+        public static readonly string Schema = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Schema.sql"));
 
         /// <summary>
         /// A new database holding every table of the schema.
