@@ -20,11 +20,11 @@ namespace Providers.Tests
         {
             var db = TestDatabase.Create();
             long id = Add(db, 1, 112);
-            Add(db, 1, 45);
+            Add(db, 2, 45);
 
             Assert.Equal(112, repository.FindCanvasActiveEnrollmentCourse(id, db).CanvasCoursesId);
             Assert.Equal(new[] { id }, repository.Search(1, "12", db).Select(c => c.Id));
-            Assert.Equal(2, repository.GetCanvasActiveEnrollmentCourses(1, db).Count);
+            Assert.Single(repository.GetCanvasActiveEnrollmentCourses(1, db));
 
             Assert.True(repository.Save(new CanvasActiveEnrollmentCourse { Id = id, TenantId = 3, Status = 1 }, db));
             Assert.Equal(3, repository.FindCanvasActiveEnrollmentCourse(id, db).TenantId);

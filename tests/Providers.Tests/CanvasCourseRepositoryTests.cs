@@ -20,8 +20,9 @@ namespace Providers.Tests
             Assert.Equal(501, repository.FindCanvasCourse(id, db).CanvasCoursesId);
             Assert.Equal(id, repository.GetCanvasCoursesByCanvasSisId(1, "S-501", db).Id);
             Assert.Null(repository.GetCanvasCoursesByCanvasSisId(1, "S-999", db));
+            Assert.Null(repository.GetCanvasCoursesByCanvasSisId(2, "S-501", db));
             Assert.Equal(new[] { id }, repository.Search(1, "S-5", db).Select(c => c.Id));
-            Assert.Equal(2, repository.GetCanvasCourses(1, db).Count);
+            Assert.Single(repository.GetCanvasCourses(1, db));
 
             Assert.True(repository.Delete(new EntityBase { Id = id }, db));
             Assert.Null(repository.FindCanvasCourse(id, db));

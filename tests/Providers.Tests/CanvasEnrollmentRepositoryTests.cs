@@ -25,19 +25,19 @@ namespace Providers.Tests
 
             Assert.Equal("S-501", repository.FindCanvasEnrollment(id, db).escWorksSessionId);
             Assert.Equal(new[] { id }, repository.Search(1, "501", db).Select(e => e.Id));
-            Assert.Equal(2, repository.GetCanvasEnrollments(1, db).Count);
+            Assert.Single(repository.GetCanvasEnrollments(1, db));
 
             Assert.True(repository.Save(new CanvasEnrollment { Id = id, TenantId = 2, Status = 1, escWorksSessionId = "ignored" }, db));
             CanvasEnrollment saved = repository.FindCanvasEnrollment(id, db);
             Assert.Equal((2L, "S-501"), (saved.TenantId, saved.escWorksSessionId));
 
             Assert.True(repository.UpdateCutoffDate(cutoff.AddDays(5), "S-502", db));
-            Assert.Equal(new[] { cutoff, cutoff.AddDays(5) }, repository.GetCanvasEnrollments(1, db).Select(e => e.FinalGradeCutOffDate));
+            Assert.Equal(new[] { cutoff, cutoff.AddDays(5) }, repository.GetCanvasEnrollments(2, db).Select(e => e.FinalGradeCutOffDate));
 
             Assert.True(repository.Delete(new EntityBase { Id = id }, db));
             Assert.Null(repository.FindCanvasEnrollment(id, db));
             TestDatabase.AssertLog(db, ("Add_CanvasEnrollment", 1), ("Add_CanvasEnrollment", 1), ("Save_CanvasEnrollment", 1), ("Update_CutoffDate", 1), ("Delete_CanvasEnrollment", 1));
-            Assert.Equal(1001, new LoggerRepositoryEF().GetLoggers(0, db)[3].TenantId);
+            Assert.Equal("Update_CutoffDate", new LoggerRepositoryEF().GetLoggers(1001, db).Single().Action);
         }
 
         [Fact]

@@ -20,11 +20,11 @@ namespace Providers.Tests
         {
             var db = TestDatabase.Create();
             long id = Add(db, 1, 112);
-            Add(db, 1, 45);
+            Add(db, 2, 45);
 
             Assert.Equal(112, repository.FindCanvasGrade(id, db).CanvasCoursesId);
             Assert.Equal(new[] { id }, repository.Search(1, "12", db).Select(g => g.Id));
-            Assert.Equal(2, repository.GetCanvasGrades(1, db).Count);
+            Assert.Single(repository.GetCanvasGrades(1, db));
 
             Assert.True(repository.Save(new CanvasGrade { Id = id, TenantId = 1, Status = 0, ModifiedBy = "editor" }, db));
             CanvasGrade saved = repository.FindCanvasGrade(id, db);

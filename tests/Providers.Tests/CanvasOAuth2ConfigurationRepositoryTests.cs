@@ -15,12 +15,13 @@ namespace Providers.Tests
         {
             var db = TestDatabase.Create();
             long id = repository.Add(new CanvasOAuth2Configuration { TenantId = 1, customer_id = "1001", sub_domain = "north", Status = 1, CreatedDate = DateTime.Now }, db);
-            repository.Add(new CanvasOAuth2Configuration { TenantId = 1, customer_id = "1002", sub_domain = "south", Status = 1, CreatedDate = DateTime.Now }, db);
+            repository.Add(new CanvasOAuth2Configuration { TenantId = 2, customer_id = "1002", sub_domain = "south", Status = 1, CreatedDate = DateTime.Now }, db);
 
             Assert.Equal("north", repository.FindCanvasOAuth2Configuration(id, db).sub_domain);
             Assert.Equal(id, repository.GetCanvasOAuth2ConfigurationsByCustomerId(1, "1001", db).Id);
+            Assert.Null(repository.GetCanvasOAuth2ConfigurationsByCustomerId(1, "1002", db));
             Assert.Equal(new[] { id }, repository.Search(1, "nor", db).Select(c => c.Id));
-            Assert.Equal(2, repository.GetCanvasOAuth2Configurations(1, db).Count);
+            Assert.Single(repository.GetCanvasOAuth2Configurations(1, db));
 
             Assert.True(repository.Save(new CanvasOAuth2Configuration { Id = id, TenantId = 1, Status = 0, sub_domain = "ignored" }, db));
             Assert.Null(repository.GetCanvasOAuth2ConfigurationsByCustomerId(1, "1001", db));

@@ -16,11 +16,12 @@ namespace Providers.Tests
             var db = TestDatabase.Create();
             long id = repository.Add(new CanvasSubAccount { TenantId = 1, escWorksDepartmentId = 30, Status = 1, CreatedDate = DateTime.Now }, db);
             long other = repository.Add(new CanvasSubAccount { TenantId = 2, escWorksDepartmentId = 30, Status = 1, CreatedDate = DateTime.Now }, db);
+            repository.Add(new CanvasSubAccount { TenantId = 1, escWorksDepartmentId = 40, Status = 1, CreatedDate = DateTime.Now }, db);
 
             Assert.Equal(30, repository.FindCanvasSubAccount(id, db).escWorksDepartmentId);
             Assert.Equal(other, repository.GetCanvasSubAccountsByDepartmentId(2, 30, db).Id);
             Assert.Null(repository.GetCanvasSubAccountsByDepartmentId(1, 31, db));
-            Assert.Equal(new[] { id }, repository.Search(1, "", db).Select(s => s.Id));
+            Assert.Equal(new[] { id }, repository.Search(1, "3", db).Select(s => s.Id));
             Assert.Equal(2, repository.GetCanvasSubAccounts(1, db).Count);
 
             Assert.True(repository.Save(new CanvasSubAccount { Id = id, TenantId = 1, Status = 0 }, db));
@@ -28,7 +29,7 @@ namespace Providers.Tests
 
             Assert.True(repository.Delete(new EntityBase { Id = id }, db));
             Assert.Null(repository.FindCanvasSubAccount(id, db));
-            TestDatabase.AssertLog(db, ("Add_CanvasSubAccount", 1), ("Add_CanvasSubAccount", 1), ("Save_CanvasSubAccount", 1), ("Delete_CanvasSubAccount", 1));
+            TestDatabase.AssertLog(db, ("Add_CanvasSubAccount", 1), ("Add_CanvasSubAccount", 1), ("Add_CanvasSubAccount", 1), ("Save_CanvasSubAccount", 1), ("Delete_CanvasSubAccount", 1));
         }
 
         [Fact]

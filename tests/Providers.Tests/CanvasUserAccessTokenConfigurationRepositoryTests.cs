@@ -22,6 +22,7 @@ namespace Providers.Tests
             long first = Add(db, "1001", "SID-Ann", "token-one");
             long newest = Add(db, "1001", "SID-Ann", "token-two");
             long other = Add(db, "1002", "SID-Bob", "token-three");
+            repository.Add(new CanvasUserAccessTokenConfiguration { TenantId = 2, CustomerId = "1001", telreLiaUserSid = "SID-Ann", access_token = "token-four", Status = 1, CreatedDate = DateTime.Now }, db);
 
             Assert.Equal("token-one", repository.FindCanvasUserAccessTokenConfiguration(first, db).access_token);
             Assert.Equal(newest, repository.GetCanvasUserAccessTokenConfigurationsBytelreLiaUserSid(1, "SID-Ann", db).Id);
@@ -38,7 +39,7 @@ namespace Providers.Tests
 
             Assert.True(repository.Delete(new EntityBase { Id = first }, db));
             Assert.Null(repository.FindCanvasUserAccessTokenConfiguration(first, db));
-            TestDatabase.AssertLog(db, ("Add_CanvasUserAccessTokenConfiguration", 1), ("Add_CanvasUserAccessTokenConfiguration", 1), ("Add_CanvasUserAccessTokenConfiguration", 1), ("Save_CanvasUserAccessTokenConfiguration", 1), ("Delete_CanvasUserAccessTokenConfiguration", 1));
+            TestDatabase.AssertLog(db, ("Add_CanvasUserAccessTokenConfiguration", 1), ("Add_CanvasUserAccessTokenConfiguration", 1), ("Add_CanvasUserAccessTokenConfiguration", 1), ("Add_CanvasUserAccessTokenConfiguration", 1), ("Save_CanvasUserAccessTokenConfiguration", 1), ("Delete_CanvasUserAccessTokenConfiguration", 1));
         }
 
         [Fact]

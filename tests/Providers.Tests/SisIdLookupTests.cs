@@ -8,7 +8,7 @@ namespace Providers.Tests
     public class SisIdLookupTests
     {
         [Fact]
-        public void LookupsBySisIdReturnTheMatchingActiveRowOrNull()
+        public void LookupsBySisIdReturnTheTenantsMatchingActiveRowOrNull()
         {
             var db = TestDatabase.Create();
             var logger = new LoggerRepositoryEF();
@@ -24,10 +24,13 @@ namespace Providers.Tests
 
             Assert.Equal(22, enrollments.GetCanvasEnrollmentsByCanvasSisId(1, "S-22", db).CanvasCoursesId);
             Assert.Null(enrollments.GetCanvasEnrollmentsByCanvasSisId(1, "S-33", db));
+            Assert.Null(enrollments.GetCanvasEnrollmentsByCanvasSisId(2, "S-22", db));
             Assert.Equal(22, grades.GetCanvasGradesByCanvasSisId(1, "22", db).CanvasCoursesId);
             Assert.Null(grades.GetCanvasGradesByCanvasSisId(1, "33", db));
+            Assert.Null(grades.GetCanvasGradesByCanvasSisId(2, "22", db));
             Assert.Equal(22, courses.GetCanvasActiveEnrollmentCoursesByCanvasSisId(1, "22", db).CanvasCoursesId);
             Assert.Null(courses.GetCanvasActiveEnrollmentCoursesByCanvasSisId(1, "33", db));
+            Assert.Null(courses.GetCanvasActiveEnrollmentCoursesByCanvasSisId(2, "22", db));
         }
     }
 }

@@ -47,7 +47,7 @@ namespace Providers.Tests
             Assert.Null(repository.Search("a", broken));
             Assert.Null(repository.FindTenant(1, broken));
             TestDatabase.AssertLog(broken, ("Add_Tenant", 2), ("Get_Tenants", 2), ("Get_Tenants", 2), ("Search_Tenants", 2), ("Find_Tenant", 2));
-            Assert.Contains("no such table: Tenants", new LoggerRepositoryEF().GetLoggers(0, broken)[0].Message);
+            Assert.Contains("no such table: Tenants", new LoggerRepositoryEF().GetLoggers(-1, broken)[0].Message);
         }
     }
 }

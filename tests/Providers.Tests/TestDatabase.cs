@@ -3,7 +3,7 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using EntityModels;
-using Providers.EF.Repositories;
+using Providers.EF.Context;
 using Xunit;
 
 namespace Providers.Tests
@@ -45,11 +45,14 @@ namespace Providers.Tests
         }
 
         /// <summary>
-        /// Asserts the action and group of every log row, in the order they were written.
+        /// Asserts the action and group of every log row of every tenant, in the order they were written.
         /// </summary>
         public static void AssertLog(ConnectionConfiguration configuration, params (string Action, long Group)[] expected)
         {
-            Assert.Equal(expected, new LoggerRepositoryEF().GetLoggers(0, configuration).Select(l => (l.Action, l.LoggerGroupId)));
+            using (var db = new loggerContext(configuration))
+            {
+                Assert.Equal(expected, db.Loggers.OrderBy(l => l.Id).ToList().Select(l => (l.Action, l.LoggerGroupId)));
+            }
         }
 
         private static ConnectionConfiguration Make(string sql)

@@ -24,7 +24,8 @@ namespace Providers.Tests
             Assert.True(repository.Save(new CanvasUser { Id = id, TenantId = 2, Status = 1, email = "changed" }, db));
             Assert.Equal(new[] { "SID-Ann", "SID-Bob" }, repository.Search(2, "SID", db).Select(u => u.telreLiaUserSid));
             Assert.Equal("ann@example.org", repository.FindUser(id, db).email);
-            Assert.Equal(2, repository.GetUsers(1, db).Count);
+            Assert.Equal(2, repository.GetUsers(2, db).Count);
+            Assert.Empty(repository.GetUsers(1, db));
 
             Assert.True(repository.Delete(new EntityBase { Id = id }, db));
             Assert.Null(repository.FindUser(id, db));

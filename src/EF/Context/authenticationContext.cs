@@ -22,6 +22,7 @@ namespace Providers.EF.Context
 
         public void Dispose()
         {
+            base.Dispose();
             GC.SuppressFinalize(this);
         }
 

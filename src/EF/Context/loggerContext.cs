@@ -19,6 +19,7 @@ namespace Providers.EF.Context
 
         public void Dispose()
         {
+            base.Dispose();
             GC.SuppressFinalize(this);
         }
 

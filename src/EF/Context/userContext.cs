@@ -18,6 +18,7 @@ namespace Providers.EF.Context
 
         public void Dispose()
         {
+            base.Dispose();
             System.GC.SuppressFinalize(this);
         }
 

@@ -246,9 +246,8 @@ namespace Providers.EF.Repositories
             {
                 using (appContext db = new appContext(connectionConfiguration))
                 {
-                    // Returns active rows (Status 1) for all tenants; the TenantId argument is
-                    // used only in the log record.
-                    return db.CanvasActiveEnrollmentCourses.Where(s => s.Status == 1).ToList();
+                    // Returns the tenant's active rows (Status 1).
+                    return db.CanvasActiveEnrollmentCourses.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
                 }
             }
             catch (Exception ex)
@@ -294,9 +293,9 @@ namespace Providers.EF.Repositories
             {
                 using (appContext db = new appContext(connectionConfiguration))
                 {
-                    // Only an active row with this course id is returned; when none matches, the
-                    // result is null.
-                    return db.CanvasActiveEnrollmentCourses.Where(s => s.Status == 1
+                    // Only the tenant's active row with this course id is returned; when none
+                    // matches, the result is null.
+                    return db.CanvasActiveEnrollmentCourses.Where(s => s.TenantId == TenantId && s.Status == 1
                     && s.CanvasCoursesId.ToString() == CanvasSisId
                     )
                     .FirstOrDefault();

@@ -210,8 +210,8 @@ namespace Providers.EF.Repositories
                 {
                     // The successful return leaves before the log call, so only failures are
                     // written to the log. Callers get null on failure and an empty list when
-                    // nothing is active. This list is not filtered by TenantId.
-                    return db.CanvasCourses.Where(s => s.Status == 1).ToList(); ;
+                    // nothing is active for the tenant.
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1).ToList(); ;
                 }
             }
             catch (Exception ex)
@@ -242,9 +242,9 @@ namespace Providers.EF.Repositories
             {
                 using (var db = new appContext(connectionConfiguration))
                 {
-                    // Matches on session id and active status only. Null means either no match or
+                    // Matches on tenant, session id and active status. Null means either no match or
                     // an error.
-                    return db.CanvasCourses.Where(s => s.Status == 1 && s.telreLiaSessionId == CanvasSisId).OrderByDescending(s => s.Status == 1).FirstOrDefault();                                
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1 && s.telreLiaSessionId == CanvasSisId).OrderByDescending(s => s.Status == 1).FirstOrDefault();                                
                 }
             }
             catch (Exception ex)

@@ -149,11 +149,9 @@ namespace Providers.EF.Repositories
             {
                 using (var db = new appContext(connectionConfiguration))
                 {
-                    // This query is never null, even when nothing matches. With no matching rows
-                    // the loop does not run, the method still returns true, and the not-found
-                    // branch is never reached.
+                    // With no matching rows the not-found branch logs it and the method returns false.
                     var data = db.CanvasEnrollments.Where(c => c.escWorksSessionId == escworksSessionID && c.Status == 1);
-                    if (data != null)
+                    if (data.Any())
                     {
                         foreach (CanvasEnrollment enrollment in data)
                         {
@@ -245,9 +243,8 @@ namespace Providers.EF.Repositories
             {
                 using (var db = new appContext(connectionConfiguration))
                 {
-                    // This list is not filtered by tenant. Every active record in the context's
-                    // database is returned.
-                    return db.CanvasEnrollments.Where(s => s.Status == 1).ToList();
+                    // Every active record of the tenant is returned.
+                    return db.CanvasEnrollments.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
                 }
             }
             catch (Exception ex)
@@ -281,9 +278,9 @@ namespace Providers.EF.Repositories
             {
                 using (var db = new appContext(connectionConfiguration))
                 {
-                    // Only an active row with this session id is returned; when none matches, the
-                    // result is null.
-                    return db.CanvasEnrollments.Where(s => s.Status == 1 && s.escWorksSessionId == CanvasSisId).FirstOrDefault();
+                    // Only the tenant's active row with this session id is returned; when none
+                    // matches, the result is null.
+                    return db.CanvasEnrollments.Where(s => s.TenantId == TenantId && s.Status == 1 && s.escWorksSessionId == CanvasSisId).FirstOrDefault();
                 }
             }
             catch (Exception ex)

@@ -219,7 +219,7 @@ namespace Providers.EF.Repositories
 
                     // ToList runs the query before the context is disposed. Returning the
                     // un-materialized query would fail once the using block exits.
-                    return db.CanvasGrades.Where(s => s.Status == (int)Constants.Status.Active).ToList();
+                    return db.CanvasGrades.Where(s => s.TenantId == TenantId && s.Status == (int)Constants.Status.Active).ToList();
                 }
             }
             catch (Exception e)
@@ -257,7 +257,7 @@ namespace Providers.EF.Repositories
                 using (appContext db = new appContext(connectionConfiguration))
                 {
 
-                    return db.CanvasGrades.Where(s => s.Status == (int)Constants.Status.Active && s.CanvasCoursesId.ToString() == CanvasSisId).FirstOrDefault();
+                    return db.CanvasGrades.Where(s => s.TenantId == TenantId && s.Status == (int)Constants.Status.Active && s.CanvasCoursesId.ToString() == CanvasSisId).FirstOrDefault();
 
                 }
             }

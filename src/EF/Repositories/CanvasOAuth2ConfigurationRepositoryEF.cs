@@ -182,9 +182,9 @@ namespace Providers.EF.Repositories
                 using (var context = new authenticationContext(connectionConfiguration))
                 {
                     // This returns from inside the try, so the log call below runs only after an
-                    // exception. Successful reads are never logged. Only rows with Status 1 are
-                    // included.
-                    return context.CanvasOAuth2Configurations.Where(s => s.Status == 1).ToList<CanvasOAuth2Configuration>();
+                    // exception. Successful reads are never logged. Only the tenant's rows with Status 1
+                    // are included.
+                    return context.CanvasOAuth2Configurations.Where(s => s.TenantId == TenantId && s.Status == 1).ToList<CanvasOAuth2Configuration>();
                 }
             }
             catch (Exception ex)
@@ -206,10 +206,10 @@ namespace Providers.EF.Repositories
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
                 {
-                    // This returns the first active row for the customer, or null if none matches.
+                    // This returns the tenant's first active row for the customer, or null if none matches.
                     // Null is also returned after an exception, so callers cannot tell a miss from
                     // an error.
-                    return context.CanvasOAuth2Configurations.Where(s => s.Status == 1 && s.customer_id == CustomerId).FirstOrDefault();
+                    return context.CanvasOAuth2Configurations.Where(s => s.TenantId == TenantId && s.Status == 1 && s.customer_id == CustomerId).FirstOrDefault();
                 }
             }
             catch (Exception ex)

@@ -168,7 +168,7 @@ namespace Providers.EF.Repositories
                 {
                     // ToList runs the query while the context is still open. Deferred enumeration
                     // after disposal would fail.
-                    return appDbContext.CanvasSubAccounts.Where(s => s.Status == (int)Status.Active).ToList();
+                    return appDbContext.CanvasSubAccounts.Where(s => s.TenantId == TenantId && s.Status == (int)Status.Active).ToList();
                 }
             }
             catch (Exception exc)
@@ -206,7 +206,8 @@ namespace Providers.EF.Repositories
         }
 
         /// <summary>
-        /// Always returns only the first page, which holds at most 25 active rows for the tenant.
+        /// Always returns only the first page, which holds at most 25 active rows for the tenant
+        /// whose department id contains the keyword.
         /// </summary>
         public IEnumerable<CanvasSubAccount> Search(long TenantId, string keyword, ConnectionConfiguration connectionConfiguration)
         {
@@ -219,7 +220,7 @@ namespace Providers.EF.Repositories
                     // ordered query before it can apply the Skip used for paging. ToPagedList also
                     // runs the count and page queries before the context is disposed.
                     return appDbContext.CanvasSubAccounts.
-                        Where(s => s.TenantId == TenantId && s.Status == (int)Status.Active).
+                        Where(s => s.TenantId == TenantId && s.Status == (int)Status.Active && s.escWorksDepartmentId.ToString().Contains(keyword)).
                          OrderBy(s => s.Id).
                          ToPagedList(pageNumber: 1, pageSize: 25);
                 }

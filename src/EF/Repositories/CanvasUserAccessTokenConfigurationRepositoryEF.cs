@@ -256,9 +256,9 @@ namespace Providers.EF.Repositories
                 using (var db = new authenticationContext(connectionConfiguration))
                 {
                     // ToList materialises the rows before the context is disposed. Returning the
-                    // bare query would fail once the using block ends. The result spans every
-                    // tenant, because only Status is filtered.
-                    return db.CanvasUserAccessTokenConfigurations.Where(s => s.Status == (int)Constants.ACTIVE_INACTIVE_STATUS.ACTIVE).ToList();
+                    // bare query would fail once the using block ends. Only the tenant's rows
+                    // are returned.
+                    return db.CanvasUserAccessTokenConfigurations.Where(s => s.TenantId == TenantId && s.Status == (int)Constants.ACTIVE_INACTIVE_STATUS.ACTIVE).ToList();
                 }
             }
             catch (Exception ex)
@@ -299,10 +299,9 @@ namespace Providers.EF.Repositories
                 using (var db = new authenticationContext(connectionConfiguration))
                 {
                     // Sorting by Id descending before FirstOrDefault returns the row with the
-                    // highest Id among the active rows for this user. The filter uses only status
-                    // and telreLiaUserSid; TenantId feeds only the log entry. Returns null both when
+                    // highest Id among the tenant's active rows for this user. Returns null both when
                     // nothing matches and when the query throws.
-                    return db.CanvasUserAccessTokenConfigurations.OrderByDescending(s => s.Id).FirstOrDefault(s => s.Status == (int)Constants.ACTIVE_INACTIVE_STATUS.ACTIVE && s.telreLiaUserSid == telreLiaUserSid);
+                    return db.CanvasUserAccessTokenConfigurations.OrderByDescending(s => s.Id).FirstOrDefault(s => s.TenantId == TenantId && s.Status == (int)Constants.ACTIVE_INACTIVE_STATUS.ACTIVE && s.telreLiaUserSid == telreLiaUserSid);
                 }
             }
             catch (Exception ex)
@@ -340,10 +339,10 @@ namespace Providers.EF.Repositories
             {
                 using (var db = new authenticationContext(connectionConfiguration))
                 {
-                    // The customer is taken from connectionConfiguration.CustomerId, not from
-                    // TenantId. For example, two active rows with Ids 7 and 12 for that customer
+                    // The customer is taken from connectionConfiguration.CustomerId and the rows
+                    // from TenantId. For example, two active rows with Ids 7 and 12 for that customer
                     // yield row 12.
-                    return db.CanvasUserAccessTokenConfigurations.OrderByDescending(s => s.Id).FirstOrDefault(s => s.Status == (int)Constants.ACTIVE_INACTIVE_STATUS.ACTIVE && s.CustomerId == connectionConfiguration.CustomerId);
+                    return db.CanvasUserAccessTokenConfigurations.OrderByDescending(s => s.Id).FirstOrDefault(s => s.TenantId == TenantId && s.Status == (int)Constants.ACTIVE_INACTIVE_STATUS.ACTIVE && s.CustomerId == connectionConfiguration.CustomerId);
                 }
             }
             catch (Exception ex)

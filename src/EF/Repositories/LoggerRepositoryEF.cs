@@ -40,9 +40,8 @@ namespace Providers.EF.Repositories
         {
                 using (var db = new loggerContext(connectionConfiguration))
                 {
-                    // Returns every entry with status 1. The tenant argument is not used in the
-                    // filter.
-                    return db.Loggers.Where(s => s.Status == 1).ToList();
+                    // Returns the tenant's entries with status 1.
+                    return db.Loggers.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
                 }
         }
     }

@@ -178,8 +178,7 @@ namespace Providers.EF.Repositories
             return Status;
         }
         /// <summary>
-        /// Returns Active users across all tenants. TenantId goes into the log row only and does
-        /// not filter the query. Returns null if the query throws.
+        /// Returns the tenant's Active users. Returns null if the query throws.
         /// </summary>
         public List<CanvasUser> GetUsers(long TenantId, ConnectionConfiguration connectionConfiguration)
         {
@@ -204,7 +203,7 @@ namespace Providers.EF.Repositories
                     // Materialized before the context is disposed, so callers get a loaded list.
                     return context.Users.Where
                     (
-                        s => s.Status == (int)EntityStatus.Active
+                        s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active
                     ).ToList();
                 }
             }
