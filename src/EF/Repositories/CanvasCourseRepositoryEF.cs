@@ -211,7 +211,7 @@ namespace Providers.EF.Repositories
                     // The successful return leaves before the log call, so only failures are
                     // written to the log. Callers get null on failure and an empty list when
                     // nothing is active for the tenant.
-                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1).ToList(); ;
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
                 }
             }
             catch (Exception ex)

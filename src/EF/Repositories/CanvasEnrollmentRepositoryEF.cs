@@ -29,7 +29,7 @@ namespace Providers.EF.Repositories
         public long Add(CanvasEnrollment CanvasEnrollment, ConnectionConfiguration connectionConfiguration)
         {
             // Stays -1 when saving fails, so callers can tell a failed insert from a real key.
-            var result = (long)-1;
+            long result = -1;
             var logger = new Logger
             {
                 TenantId = CanvasEnrollment.TenantId,

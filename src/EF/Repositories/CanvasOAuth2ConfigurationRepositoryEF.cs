@@ -60,7 +60,7 @@ namespace Providers.EF.Repositories
                     // The Id is read after SaveChanges because Entity Framework fills a
                     // store-generated key only when the insert is saved. Id stays -1 if
                     // SaveChanges throws.
-                    id = (long)CanvasOAuth2Configuration.Id;                        
+                    id = CanvasOAuth2Configuration.Id;                        
                     Logger.Message = @"CanvasOAuth2Configuration " + CanvasOAuth2Configuration.Id + " , record ID " + id + " added successfully.";
                 }
             }

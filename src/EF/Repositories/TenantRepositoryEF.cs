@@ -50,7 +50,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = Tenant.CreatedBy,
                 ModifiedBy = Tenant.ModifiedBy
             };
@@ -105,7 +105,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = Tenant.CreatedBy,
                 ModifiedBy = Tenant.ModifiedBy
             };
@@ -156,7 +156,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = entityBase.CreatedBy,
                 ModifiedBy = entityBase.ModifiedBy
             };
@@ -205,7 +205,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };
@@ -246,7 +246,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };
@@ -285,7 +285,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };
@@ -325,7 +325,7 @@ namespace Providers.EF.Repositories
                 Source = "TenantRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };

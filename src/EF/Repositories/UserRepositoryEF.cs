@@ -44,7 +44,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = User.CreatedBy,
                 ModifiedBy = User.ModifiedBy
             };
@@ -96,7 +96,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = User.CreatedBy,
                 ModifiedBy = User.ModifiedBy
             };
@@ -146,7 +146,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = entityBase.CreatedBy,
                 ModifiedBy = entityBase.ModifiedBy
             };
@@ -192,7 +192,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };
@@ -231,7 +231,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };
@@ -272,7 +272,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };
@@ -307,7 +307,7 @@ namespace Providers.EF.Repositories
                 Source = "UserRepositoryEF",
                 Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
-                ModifiedDate = (DateTime?)DateTime.Now,
+                ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
                 ModifiedBy = "1"
             };

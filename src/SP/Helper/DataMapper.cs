@@ -40,7 +40,7 @@ namespace Providers.SP.Helper
                         {
                             info.SetValue(newObject, dr.GetValue(index), null);
                         }
-                        catch (Exception ex)
+                        catch (Exception)
                         {
                         }
                     }
