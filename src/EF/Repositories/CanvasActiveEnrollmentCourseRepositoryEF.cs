@@ -348,12 +348,11 @@ namespace Providers.EF.Repositories
                     // Only the first page of 25 active tenant rows whose course id text contains
                     // the keyword is returned, ordered by Id; EF requires the OrderBy before
                     // paging.
-                    var models = db.CanvasActiveEnrollmentCourses
-                      .Where(s => s.TenantId == TenantId && s.Status == 1 && s.CanvasCoursesId.ToString().Contains(keyword))
-                      .OrderBy(s => s.Id).ToPagedList(1, 25);
                     // ToPagedList runs its count and page query here, before the context is
                     // disposed, so the result can be used outside this block.
-                    return models;
+                    return db.CanvasActiveEnrollmentCourses
+                      .Where(s => s.TenantId == TenantId && s.Status == 1 && s.CanvasCoursesId.ToString().Contains(keyword))
+                      .OrderBy(s => s.Id).ToPagedList(1, 25);
                 }
             }
             catch (Exception ex)
@@ -400,9 +399,7 @@ namespace Providers.EF.Repositories
                 {
                     // Find checks the context cache before the database and returns null for an
                     // unknown key; the tenant is not checked.
-                    CanvasActiveEnrollmentCourse CanvasActiveEnrollmentCourse = db.CanvasActiveEnrollmentCourses.Find(CanvasActiveEnrollmentCourseId);
-
-                    return CanvasActiveEnrollmentCourse;
+                    return db.CanvasActiveEnrollmentCourses.Find(CanvasActiveEnrollmentCourseId);
                 }
             }
             catch (Exception ex)

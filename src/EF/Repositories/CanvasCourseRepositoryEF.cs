@@ -281,8 +281,7 @@ namespace Providers.EF.Repositories
                     // so rows are sorted by Id. ToPagedList runs the query here, before the
                     // context is disposed. A null keyword makes Contains throw inside EF, which
                     // lands in the catch.
-                    IEnumerable<CanvasCourse> a_CanvasCourse = db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1 && s.telreLiaSessionId.Contains(keyword)).OrderBy(s => s.Id).ToPagedList(1,25);
-                    return a_CanvasCourse;
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1 && s.telreLiaSessionId.Contains(keyword)).OrderBy(s => s.Id).ToPagedList(1,25);
                 }
             }
             catch (Exception ex)
@@ -321,8 +320,7 @@ namespace Providers.EF.Repositories
                 {
                     // Find first checks the context's tracked entities. With a fresh context it
                     // always queries the database. It returns null when no row has this key.
-                    CanvasCourse a_CanvasCourse = db.CanvasCourses.Find(CanvasCourseId);
-                    return a_CanvasCourse;
+                    return db.CanvasCourses.Find(CanvasCourseId);
                 }
             }
             catch (Exception ex)

@@ -335,10 +335,7 @@ namespace Providers.EF.Repositories
                     // context this always means one lookup by primary key. It returns null when no
                     // row has the key, and that null is indistinguishable from the error-path
                     // null.
-                    CanvasGrade CanvasGrade = db.CanvasGrades.Find(CanvasGradeId);
-
-
-                    return CanvasGrade;
+                    return db.CanvasGrades.Find(CanvasGradeId);
                 }
             }
             catch (Exception e)

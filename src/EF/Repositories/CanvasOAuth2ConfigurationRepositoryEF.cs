@@ -259,8 +259,7 @@ namespace Providers.EF.Repositories
                 {
                     // Find checks entities already tracked by this new context before querying the
                     // database, and returns null when no row has that key.
-                    var configuration =  context.CanvasOAuth2Configurations.Find(CanvasOAuth2ConfigurationId);
-                    return configuration;
+                    return context.CanvasOAuth2Configurations.Find(CanvasOAuth2ConfigurationId);
                 }
             }
             catch (Exception ex)

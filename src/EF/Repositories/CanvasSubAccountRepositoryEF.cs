@@ -247,8 +247,7 @@ namespace Providers.EF.Repositories
                     // Find checks the context's tracked entities before querying the database.
                     // Since the context is new, this is effectively a query by primary key. It
                     // returns null when no row has that key, whatever the row's Status.
-                    CanvasSubAccount CanvasSubAccount = appDbContext.CanvasSubAccounts.Find(CanvasSubAccountId);
-                        return CanvasSubAccount;
+                    return appDbContext.CanvasSubAccounts.Find(CanvasSubAccountId);
                 }
             }
             catch (Exception exc)

@@ -429,8 +429,7 @@ namespace Providers.EF.Repositories
                 {
                     // Find returns null for an unknown id. Because the context is new, it always
                     // queries the store, and the result is not limited by Status or tenant.
-                    var res = db.CanvasUserAccessTokenConfigurations.Find(CanvasUserAccessTokenConfigurationId);
-                    return res;
+                    return db.CanvasUserAccessTokenConfigurations.Find(CanvasUserAccessTokenConfigurationId);
                 }
             }
             catch (Exception ex)

@@ -315,8 +315,7 @@ namespace Providers.EF.Repositories
             {
                 using (var context = new userContext(connectionConfiguration))
                 {
-                    var res = context.Users.Where(s => s.telreLiaUserSid == telreLiaUserSid).FirstOrDefault();
-                    return res;
+                    return context.Users.Where(s => s.telreLiaUserSid == telreLiaUserSid).FirstOrDefault();
                 }
             }
             catch (Exception e)
