@@ -43,11 +43,11 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = CanvasActiveEnrollmentCourse.TenantId,
-                LoggerGroupId = 1,//success 
-                LoggerTypeId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Add_CanvasActiveEnrollmentCourse",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = CanvasActiveEnrollmentCourse.CreatedBy,
@@ -80,8 +80,7 @@ namespace Providers.EF.Repositories
                 {
                     Logger.Message = ex.InnerException.InnerException.Message;
                 }
-                // Group 1 is success, 2 error and 3 not found, as set across this class.
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -105,12 +104,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = CanvasActiveEnrollmentCourse.TenantId,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "CanvasActiveEnrollmentCourse " + CanvasActiveEnrollmentCourse.Id + " , record ID " + CanvasActiveEnrollmentCourse.Id + " saved successfully.",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Save_CanvasActiveEnrollmentCourse",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = CanvasActiveEnrollmentCourse.CreatedBy,
@@ -138,14 +137,14 @@ namespace Providers.EF.Repositories
                         Logger.Message = "CanvasActiveEnrollmentCourse record ID " + CanvasActiveEnrollmentCourse.Id + " was not found for save.";
                         // A missing record is not an exception; it is logged as group 3 and
                         // returns false.
-                        Logger.LoggerGroupId = 3;//not found
+                        Logger.LoggerGroupId = (long)LoggerGroup.NotFound;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -169,12 +168,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = entityBase.TenantId,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "CanvasActiveEnrollmentCourse record ID " + entityBase.Id + " deleted successfully.",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Delete_CanvasActiveEnrollmentCourse",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = entityBase.CreatedBy,
@@ -199,14 +198,14 @@ namespace Providers.EF.Repositories
                     else
                     {
                         Logger.Message = "CanvasActiveEnrollmentCourse record ID " + entityBase.Id + " was not found for delete.";
-                        Logger.LoggerGroupId = 3;//not found
+                        Logger.LoggerGroupId = (long)LoggerGroup.NotFound;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -228,12 +227,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "GetCanvasActiveEnrollmentCourses Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Get_CanvasActiveEnrollmentCourses",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -247,13 +246,13 @@ namespace Providers.EF.Repositories
                 using (appContext db = new appContext(connectionConfiguration))
                 {
                     // Returns the tenant's active rows (Status 1).
-                    return db.CanvasActiveEnrollmentCourses.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
+                    return db.CanvasActiveEnrollmentCourses.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active).ToList();
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -276,12 +275,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "GetCanvasActiveEnrollmentCourses Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Get_CanvasActiveEnrollmentCourses",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -295,7 +294,7 @@ namespace Providers.EF.Repositories
                 {
                     // Only the tenant's active row with this course id is returned; when none
                     // matches, the result is null.
-                    return db.CanvasActiveEnrollmentCourses.Where(s => s.TenantId == TenantId && s.Status == 1
+                    return db.CanvasActiveEnrollmentCourses.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active
                     && s.CanvasCoursesId.ToString() == CanvasSisId
                     )
                     .FirstOrDefault();
@@ -305,7 +304,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -328,12 +327,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "SearchCanvasActiveEnrollmentCourses Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Search_CanvasActiveEnrollmentCourses",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -351,14 +350,14 @@ namespace Providers.EF.Repositories
                     // ToPagedList runs its count and page query here, before the context is
                     // disposed, so the result can be used outside this block.
                     return db.CanvasActiveEnrollmentCourses
-                      .Where(s => s.TenantId == TenantId && s.Status == 1 && s.CanvasCoursesId.ToString().Contains(keyword))
+                      .Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active && s.CanvasCoursesId.ToString().Contains(keyword))
                       .OrderBy(s => s.Id).ToPagedList(1, 25);
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -380,12 +379,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = 1,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "GetCanvasActiveEnrollmentCourses Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Find_CanvasActiveEnrollmentCourse",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -405,7 +404,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB
@@ -426,12 +425,12 @@ namespace Providers.EF.Repositories
             Logger Logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,//success 
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "SearchCanvasActiveEnrollmentCourses Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Search_CanvasActiveEnrollmentCourses",
                 Source = "CanvasActiveEnrollmentCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -448,7 +447,7 @@ namespace Providers.EF.Repositories
                     IQueryable<CanvasActiveEnrollmentCourse> CanvasActiveEnrollmentCourses =
                     db.CanvasActiveEnrollmentCourses.Where(
                     s => s.TenantId == TenantId &&
-                    s.Status == 1);
+                    s.Status == (int)EntityStatus.Active);
 
                     // Groups active rows of the tenant by course id, giving one row per course
                     // sorted by course id; for example rows with course ids 5, 5 and 9 give two
@@ -471,7 +470,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;//error
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             //add Logs to DB

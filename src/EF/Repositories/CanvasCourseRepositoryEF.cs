@@ -38,7 +38,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Add_CanvasCourse",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = CanvasCourse.CreatedBy,
@@ -88,7 +88,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Save_CanvasCourse",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = CanvasCourse.CreatedBy,
@@ -149,7 +149,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Delete_CanvasCourse",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = entityBase.CreatedBy,
@@ -198,7 +198,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Get_CanvasCourses",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -211,7 +211,7 @@ namespace Providers.EF.Repositories
                     // The successful return leaves before the log call, so only failures are
                     // written to the log. Callers get null on failure and an empty list when
                     // nothing is active for the tenant.
-                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active).ToList();
                 }
             }
             catch (Exception ex)
@@ -232,7 +232,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Get_CanvasCourses",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -244,7 +244,7 @@ namespace Providers.EF.Repositories
                 {
                     // Matches on tenant, session id and active status. Null means either no match or
                     // an error.
-                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1 && s.telreLiaSessionId == CanvasSisId).OrderByDescending(s => s.Status == 1).FirstOrDefault();                                
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active && s.telreLiaSessionId == CanvasSisId).OrderByDescending(s => s.Status == (int)EntityStatus.Active).FirstOrDefault();
                 }
             }
             catch (Exception ex)
@@ -266,7 +266,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Search_CanvasCourses",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -281,7 +281,7 @@ namespace Providers.EF.Repositories
                     // so rows are sorted by Id. ToPagedList runs the query here, before the
                     // context is disposed. A null keyword makes Contains throw inside EF, which
                     // lands in the catch.
-                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == 1 && s.telreLiaSessionId.Contains(keyword)).OrderBy(s => s.Id).ToPagedList(1,25);
+                    return db.CanvasCourses.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active && s.telreLiaSessionId.Contains(keyword)).OrderBy(s => s.Id).ToPagedList(1,25);
                 }
             }
             catch (Exception ex)
@@ -308,7 +308,7 @@ namespace Providers.EF.Repositories
                 LoggerTypeId = (long)LoggerTypes.Application,
                 Action = "Find_CanvasCourse",
                 Source = "CanvasCourseRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",

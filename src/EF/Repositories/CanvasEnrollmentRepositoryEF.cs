@@ -33,11 +33,11 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = CanvasEnrollment.TenantId,
-                LoggerGroupId = 1,
-                LoggerTypeId = 1, 
+                LoggerGroupId = (long)LoggerGroup.Success,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Add_CanvasEnrollment",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = CanvasEnrollment.CreatedBy,
@@ -70,9 +70,7 @@ namespace Providers.EF.Repositories
                 {
                     logger.Message = ex.InnerException.InnerException.Message;
                 }
-                // Group 1 means success, 2 means an exception, and 3 means the record was not
-                // found.
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             // Logging happens outside the try block, so a failure while writing the log propagates
             // to the caller.
@@ -85,12 +83,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = CanvasEnrollment.TenantId,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "CanvasEnrollment " + CanvasEnrollment.Id.ToString() + " , record ID " + CanvasEnrollment.Id.ToString() + " saved successfully.",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Save_CanvasEnrollment",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = CanvasEnrollment.CreatedBy,
@@ -115,14 +113,14 @@ namespace Providers.EF.Repositories
                     else
                     {
                         logger.Message = "CanvasEnrollment record ID " + CanvasEnrollment.Id.ToString() + " was not found for save.";
-                        logger.LoggerGroupId = 3;
+                        logger.LoggerGroupId = (long)LoggerGroup.NotFound;
                     }
                 }
             }
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return result;
@@ -134,12 +132,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = Extensions.LongTryParseOrDefault(connectionConfiguration.CustomerId,0),
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "Cutoff date for session " + escworksSessionID.ToString() + " , changed to" + CutoffDate.ToString() +  " saved successfully.",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Update_CutoffDate",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "11111111-1111-1111-1111-111111111111",
@@ -150,7 +148,7 @@ namespace Providers.EF.Repositories
                 using (var db = new appContext(connectionConfiguration))
                 {
                     // With no matching rows the not-found branch logs it and the method returns false.
-                    var data = db.CanvasEnrollments.Where(c => c.escWorksSessionId == escworksSessionID && c.Status == 1);
+                    var data = db.CanvasEnrollments.Where(c => c.escWorksSessionId == escworksSessionID && c.Status == (int)EntityStatus.Active);
                     if (data.Any())
                     {
                         foreach (CanvasEnrollment enrollment in data)
@@ -165,14 +163,14 @@ namespace Providers.EF.Repositories
                     else
                     {
                         logger.Message = "Canvas Enrollment for escWorks Session ID " + escworksSessionID.ToString() + " was not found for save.";
-                        logger.LoggerGroupId = 3;
+                        logger.LoggerGroupId = (long)LoggerGroup.NotFound;
                     }
                 }
             }
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return result;
@@ -184,12 +182,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = entityBase.TenantId,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "CanvasEnrollment record ID " + entityBase.Id.ToString() + " deleted successfully.",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Delete_CanvasEnrollment",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = entityBase.CreatedBy,
@@ -210,14 +208,14 @@ namespace Providers.EF.Repositories
                     else
                     {
                         logger.Message = "CanvasEnrollment record ID " + entityBase.Id.ToString() + " was not found for delete.";
-                        logger.LoggerGroupId = 3;
+                        logger.LoggerGroupId = (long)LoggerGroup.NotFound;
                     }
                 }
             }
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return result;
@@ -228,12 +226,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "GetCanvasEnrollments Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Get_CanvasEnrollments",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -244,13 +242,13 @@ namespace Providers.EF.Repositories
                 using (var db = new appContext(connectionConfiguration))
                 {
                     // Every active record of the tenant is returned.
-                    return db.CanvasEnrollments.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
+                    return db.CanvasEnrollments.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active).ToList();
                 }
             }
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             // This is reached only on an exception, because success returns from inside the try
             // block. It logs only failures and then returns null.
@@ -263,12 +261,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "GetCanvasEnrollments Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Get_CanvasEnrollments",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -280,13 +278,13 @@ namespace Providers.EF.Repositories
                 {
                     // Only the tenant's active row with this session id is returned; when none
                     // matches, the result is null.
-                    return db.CanvasEnrollments.Where(s => s.TenantId == TenantId && s.Status == 1 && s.escWorksSessionId == CanvasSisId).FirstOrDefault();
+                    return db.CanvasEnrollments.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active && s.escWorksSessionId == CanvasSisId).FirstOrDefault();
                 }
             }
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return null;
@@ -297,12 +295,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "SearchCanvasEnrollments Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Search_CanvasEnrollments",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -317,7 +315,7 @@ namespace Providers.EF.Repositories
                     // keyword matches every active record for the tenant.
                     return db.CanvasEnrollments
                                 .Where(s => s.TenantId == TenantId
-                                        && s.Status == 1
+                                        && s.Status == (int)EntityStatus.Active
                                         && (s.escWorksSessionId.Contains(keyword))
                                         )
                                 .OrderBy(s => s.Id).ToPagedList(1, 25);
@@ -328,7 +326,7 @@ namespace Providers.EF.Repositories
                 // Any query failure is logged and reported to the caller as a null result rather
                 // than an exception.
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return null;
@@ -341,12 +339,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = 1,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "GetCanvasEnrollments Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Find_CanvasEnrollment",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -363,7 +361,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return null;
@@ -374,12 +372,12 @@ namespace Providers.EF.Repositories
             var logger = new Logger
             {
                 TenantId = TenantId,
-                LoggerGroupId = 1,
+                LoggerGroupId = (long)LoggerGroup.Success,
                 Message = "SearchCanvasEnrollments Err",
-                LoggerTypeId = 1,
+                LoggerTypeId = (long)LoggerType.Informational,
                 Action = "Search_CanvasEnrollments",
                 Source = "CanvasEnrollmentRepositoryEF",
-                Status = 1,
+                Status = (int)EntityStatus.Active,
                 CreatedDate = DateTime.Now,
                 ModifiedDate = DateTime.Now,
                 CreatedBy = "1",
@@ -396,7 +394,7 @@ namespace Providers.EF.Repositories
                     // date. A cutoff at 23:59 today still counts.
                     var enrolls = db.CanvasEnrollments
                         .Where(s => s.TenantId == TenantId
-                                && s.Status == 1
+                                && s.Status == (int)EntityStatus.Active
                                 && s.FinalGradeCutOffDate.Day == enddate.Day
                                 && s.FinalGradeCutOffDate.Month == enddate.Month
                                 && s.FinalGradeCutOffDate.Year == enddate.Year
@@ -415,7 +413,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 logger.Message = ex.Message;
-                logger.LoggerGroupId = 2;
+                logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
             _ILogger.Log(logger, connectionConfiguration);
             return null;

@@ -49,7 +49,7 @@ namespace Providers.EF.Repositories
             // The caller gets -1 when the insert fails.
             long id = -1;
 
-            Logger Logger = new Logger() { TenantId = CanvasOAuth2Configuration.TenantId, LoggerGroupId = 1, LoggerTypeId = 1, Action = "Add_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = CanvasOAuth2Configuration.CreatedBy, ModifiedBy = CanvasOAuth2Configuration.ModifiedBy };
+            Logger Logger = new Logger() { TenantId = CanvasOAuth2Configuration.TenantId, LoggerGroupId = (long)LoggerGroup.Success, LoggerTypeId = (long)LoggerType.Informational, Action = "Add_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = CanvasOAuth2Configuration.CreatedBy, ModifiedBy = CanvasOAuth2Configuration.ModifiedBy };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -78,9 +78,7 @@ namespace Providers.EF.Repositories
                     Logger.Message = ex.InnerException.InnerException.Message;   
                 }
 
-                // Group 2 marks an error entry, group 3 a record that was not found, and group 1,
-                // the default, a success.
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
 
             }
 
@@ -96,7 +94,7 @@ namespace Providers.EF.Repositories
 
             // The message starts as the success text. It is overwritten only on the not-found or
             // exception paths.
-            Logger Logger = new Logger() { TenantId = CanvasOAuth2Configuration.TenantId, LoggerGroupId = 1, Message = @"CanvasOAuth2Configuration " + CanvasOAuth2Configuration.Id + " , record ID " + CanvasOAuth2Configuration.Id + " saved successfully.", LoggerTypeId = 1, Action = "Save_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = CanvasOAuth2Configuration.CreatedBy, ModifiedBy = CanvasOAuth2Configuration.ModifiedBy };
+            Logger Logger = new Logger() { TenantId = CanvasOAuth2Configuration.TenantId, LoggerGroupId = (long)LoggerGroup.Success, Message = @"CanvasOAuth2Configuration " + CanvasOAuth2Configuration.Id + " , record ID " + CanvasOAuth2Configuration.Id + " saved successfully.", LoggerTypeId = (long)LoggerType.Informational, Action = "Save_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = CanvasOAuth2Configuration.CreatedBy, ModifiedBy = CanvasOAuth2Configuration.ModifiedBy };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -117,14 +115,14 @@ namespace Providers.EF.Repositories
                     else
                     {
                         Logger.Message = @"CanvasOAuth2Configuration record ID " + CanvasOAuth2Configuration.Id + " was not found for save.";
-                        Logger.LoggerGroupId = 3;
+                        Logger.LoggerGroupId = (long)LoggerGroup.NotFound;
                     }
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             _ILogger.Log(Logger, connectionConfiguration);
@@ -140,7 +138,7 @@ namespace Providers.EF.Repositories
 
             // The success text is set here and rewritten after removal, and it is replaced on the
             // not-found or exception paths.
-            Logger Logger = new Logger() { TenantId = entityBase.TenantId, LoggerGroupId = 1, Message = @"CanvasOAuth2Configuration record ID " + entityBase.Id + " deleted successfully.", LoggerTypeId = 1, Action = "Delete_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = entityBase.CreatedBy, ModifiedBy = entityBase.ModifiedBy };
+            Logger Logger = new Logger() { TenantId = entityBase.TenantId, LoggerGroupId = (long)LoggerGroup.Success, Message = @"CanvasOAuth2Configuration record ID " + entityBase.Id + " deleted successfully.", LoggerTypeId = (long)LoggerType.Informational, Action = "Delete_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = entityBase.CreatedBy, ModifiedBy = entityBase.ModifiedBy };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -157,7 +155,7 @@ namespace Providers.EF.Repositories
                     else
                     {
                         Logger.Message = @"CanvasOAuth2Configuration record ID " + entityBase.Id + " was not found for delete.";
-                        Logger.LoggerGroupId = 3;
+                        Logger.LoggerGroupId = (long)LoggerGroup.NotFound;
 
                     }
                 }
@@ -165,7 +163,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             _ILogger.Log(Logger, connectionConfiguration);
@@ -176,7 +174,7 @@ namespace Providers.EF.Repositories
         }
         public List<CanvasOAuth2Configuration> GetCanvasOAuth2Configurations(long TenantId, ConnectionConfiguration connectionConfiguration)
         {
-            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = 1, Message = @"GetCanvasOAuth2Configurations Err", LoggerTypeId = 1, Action = "Get_CanvasOAuth2Configurations", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
+            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = (long)LoggerGroup.Success, Message = @"GetCanvasOAuth2Configurations Err", LoggerTypeId = (long)LoggerType.Informational, Action = "Get_CanvasOAuth2Configurations", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -184,13 +182,13 @@ namespace Providers.EF.Repositories
                     // This returns from inside the try, so the log call below runs only after an
                     // exception. Successful reads are never logged. Only the tenant's rows with Status 1
                     // are included.
-                    return context.CanvasOAuth2Configurations.Where(s => s.TenantId == TenantId && s.Status == 1).ToList<CanvasOAuth2Configuration>();
+                    return context.CanvasOAuth2Configurations.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active).ToList<CanvasOAuth2Configuration>();
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             _ILogger.Log(Logger, connectionConfiguration);
@@ -201,7 +199,7 @@ namespace Providers.EF.Repositories
 
         public CanvasOAuth2Configuration GetCanvasOAuth2ConfigurationsByCustomerId(long TenantId, string CustomerId, ConnectionConfiguration connectionConfiguration)
         {
-            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = 1, Message = @"GetCanvasOAuth2Configurations Err", LoggerTypeId = 1, Action = "Get_CanvasOAuth2Configurations", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
+            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = (long)LoggerGroup.Success, Message = @"GetCanvasOAuth2Configurations Err", LoggerTypeId = (long)LoggerType.Informational, Action = "Get_CanvasOAuth2Configurations", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -209,13 +207,13 @@ namespace Providers.EF.Repositories
                     // This returns the tenant's first active row for the customer, or null if none matches.
                     // Null is also returned after an exception, so callers cannot tell a miss from
                     // an error.
-                    return context.CanvasOAuth2Configurations.Where(s => s.TenantId == TenantId && s.Status == 1 && s.customer_id == CustomerId).FirstOrDefault();
+                    return context.CanvasOAuth2Configurations.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active && s.customer_id == CustomerId).FirstOrDefault();
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             _ILogger.Log(Logger, connectionConfiguration);
@@ -225,7 +223,7 @@ namespace Providers.EF.Repositories
 
         public IEnumerable<CanvasOAuth2Configuration> Search(long TenantId, string keyword, ConnectionConfiguration connectionConfiguration)
         {
-            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = 1, Message = @"SearchCanvasOAuth2Configurations Err", LoggerTypeId = 1, Action = "Search_CanvasOAuth2Configurations", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
+            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = (long)LoggerGroup.Success, Message = @"SearchCanvasOAuth2Configurations Err", LoggerTypeId = (long)LoggerType.Informational, Action = "Search_CanvasOAuth2Configurations", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -233,13 +231,13 @@ namespace Providers.EF.Repositories
                     // ToPagedList runs the query inside the using block, before the context is
                     // disposed. Only page 1 of 25 rows, ordered by Id, is ever returned. Contains
                     // becomes a SQL LIKE match on sub_domain.
-                    return (from s in context.CanvasOAuth2Configurations where s.TenantId == TenantId && s.Status == 1 && s.sub_domain.Contains(keyword) orderby s.Id select s).ToPagedList(1, 25);
+                    return (from s in context.CanvasOAuth2Configurations where s.TenantId == TenantId && s.Status == (int)EntityStatus.Active && s.sub_domain.Contains(keyword) orderby s.Id select s).ToPagedList(1, 25);
                 }
             }
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             _ILogger.Log(Logger, connectionConfiguration);
@@ -252,7 +250,7 @@ namespace Providers.EF.Repositories
             // Find log entries are always written under tenant 1, because this method takes no
             // tenant argument.
             long TenantId = 1;
-            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = 1, Message = @"GetCanvasOAuth2Configurations Err", LoggerTypeId = 1, Action = "Find_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = 1, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
+            Logger Logger = new Logger() { TenantId = TenantId, LoggerGroupId = (long)LoggerGroup.Success, Message = @"GetCanvasOAuth2Configurations Err", LoggerTypeId = (long)LoggerType.Informational, Action = "Find_CanvasOAuth2Configuration", Source = "CanvasOAuth2ConfigurationRepositoryEF", Status = (int)EntityStatus.Active, CreatedDate = System.DateTime.Now, ModifiedDate = System.DateTime.Now, CreatedBy = "1", ModifiedBy = "1" };
 
             try{
                 using (var context = new authenticationContext(connectionConfiguration))
@@ -265,7 +263,7 @@ namespace Providers.EF.Repositories
             catch (Exception ex)
             {
                 Logger.Message = ex.Message;
-                Logger.LoggerGroupId = 2;
+                Logger.LoggerGroupId = (long)LoggerGroup.Failure;
             }
 
             _ILogger.Log(Logger, connectionConfiguration);

@@ -41,7 +41,7 @@ namespace Providers.EF.Repositories
                 using (var db = new loggerContext(connectionConfiguration))
                 {
                     // Returns the tenant's entries with status 1.
-                    return db.Loggers.Where(s => s.TenantId == TenantId && s.Status == 1).ToList();
+                    return db.Loggers.Where(s => s.TenantId == TenantId && s.Status == (int)EntityStatus.Active).ToList();
                 }
         }
     }
