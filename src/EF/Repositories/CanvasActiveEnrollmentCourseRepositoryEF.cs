@@ -452,7 +452,7 @@ namespace Providers.EF.Repositories
                     // Groups active rows of the tenant by course id, giving one row per course
                     // sorted by course id; for example rows with course ids 5, 5 and 9 give two
                     // results.
-                    var CanvasActiveEnrollmentCoursesLastEnrolDates =
+                    var CanvasActiveEnrollmentDtos =
                         CanvasActiveEnrollmentCourses
                         .GroupBy(c => c.CanvasCoursesId)
                         .OrderBy(c => c.Key)
@@ -464,7 +464,7 @@ namespace Providers.EF.Repositories
 
                     // ToList runs the query while the context is still open; deferring it past the
                     // using block would fail.
-                    return CanvasActiveEnrollmentCoursesLastEnrolDates.ToList();
+                    return CanvasActiveEnrollmentDtos.ToList();
                 }
             }
             catch (Exception ex)

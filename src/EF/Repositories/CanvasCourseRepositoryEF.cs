@@ -11,7 +11,7 @@ namespace Providers.EF.Repositories
     public class CanvasCourseRepositoryEF : IDisposable, ICanvasCourseRepository
     {
         private readonly ILogger _ILogger = new LoggerRepositoryEF();
-        private readonly ICanvasEnrollmentRepository canvasEnrollmentRepository = new CanvasEnrollmentRepositoryEF(_Ilogger);
+        private readonly ICanvasEnrollmentRepository canvasEnrollmentRepository = new CanvasEnrollmentRepositoryEF(_EnrollmentLogger);
         /// <summary>
         /// The injected logger replaces the default one from the field initialiser. The enrollment
         /// repository keeps the static logger.
@@ -295,9 +295,9 @@ namespace Providers.EF.Repositories
         }
         /// <summary>
         /// This static logger is initialised before any instance field, so the enrollment
-        /// repository on line 18 can receive it at construction.
+        /// repository field above can receive it at construction.
         /// </summary>
-        private static readonly ILogger _Ilogger = new LoggerRepositoryEF();
+        private static readonly ILogger _EnrollmentLogger = new LoggerRepositoryEF();
         public CanvasCourse FindCanvasCourse(long CanvasCourseId, ConnectionConfiguration connectionConfiguration)
         {
             Logger Logger = new Logger()
